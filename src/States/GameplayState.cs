@@ -3,14 +3,12 @@ using UnityEngine;
 using Common.Utils;
 using Common.Managers;
 using Common.Managers.States;
-using Common.Managers.Menus;
 using Common.Crosspromo;
 using Common.Waterfall;
 using Gameplay;
 using Gameplay.Player;
 using Gameplay.Enemies;
 using Gameplay.Enemies.Movements;
-using Gameplay.Enemies.Factories;
 using Gameplay.Audio;
 using Gameplay.Rules;
 

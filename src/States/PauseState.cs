@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.Managers;
-using Common.Managers.Menus;
 using Common.Managers.States;
 using Common.Managers.Audio;
 using Common.Utils;
@@ -9,7 +8,6 @@ using Gameplay.Player;
 using Gameplay.Enemies;
 using Gameplay.Enemies.Movements;
 using Gameplay.Audio;
-using Gameplay.Analytics;
 using Gameplay.Rules;
 
 namespace States {

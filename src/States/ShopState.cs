@@ -1,6 +1,7 @@
 using UnityEngine;
 using Gameplay;
 using Common.Managers;
+using Common.Managers.Audio;
 using Common.Managers.States;
 using Gameplay.Audio;
 using Common.Waterfall;

@@ -1,6 +1,5 @@
 using Common.Managers;
 using Common.Managers.Audio;
-using Common.Managers.Audio.Sources;
 using Gameplay;
 using Gameplay.Audio;
 using UnityEngine;

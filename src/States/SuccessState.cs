@@ -1,6 +1,5 @@
 using Common.Managers;
 using Common.Managers.Audio;
-using Common.Managers.Audio.Sources;
 using Common.Managers.States;
 using Gameplay;
 using Gameplay.Audio;

@@ -31,6 +31,7 @@ namespace States
             connector.onStartButtonClicked = OnStart;
             connector.onSeeOtherGamesButtonClicked = OnSeeOtherGames;
             connector.onAchievementsButtonClicked = Social.ShowAchievementsUI;
+            connector.onBackButtonClicked = OnBack;
             // The other-games entry appears only when the model enables it.
             connector.seeOtherGamesGO.SetActive(Manager.Get<ModelManager>().sog.IsSOGEnabled());
             Manager.Get<MusicManager>().Play();
@@ -61,6 +62,22 @@ namespace States
             // Visibility is rechecked every frame, so toggling developer mode takes effect without
             // re-entering the state.
             connector.adTestsButton.gameObject.SetActive(MonoBehaviourSingleton<DeveloperModeBehaviour>.get.isDeveloper);
+        }
+
+        /// <summary>
+        /// Quits through the ad plugin; when a rating is due, the rating prompt comes first and
+        /// quits when it is done.
+        /// </summary>
+        private void OnBack()
+        {
+            if (Manager.Get<ModelManager>().timeBasedRateUs.HasToShowRateUs())
+            {
+                Manager.Get<StateMachineManager>().PushState<RateUsState>(new RateUsStateStartParameter { onDone = AdUtils.quitGame });
+            }
+            else
+            {
+                AdUtils.quitGame();
+            }
         }
 
         private void OnSeeOtherGames()

@@ -22,6 +22,7 @@ namespace States {
 		public OnButtonClicked onSeeOtherGamesButtonClicked;
 		public OnButtonClicked onAdTestsButtonClicked;
 		public OnButtonClicked onAchievementsButtonClicked;
+		public OnButtonClicked onBackButtonClicked;
 		
 		void Awake()
 		{
@@ -74,11 +75,12 @@ namespace States {
 			// one frame.
 			gameObject.transform.GetChild (1).GetChild (0).GetChild (0).GetChild (0).GetChild (0).GetComponent <Text>().text = "开始";
 
-			// Unity reports the Android back key as Escape, so back on the title screen quits the
-			// game.
+			// Unity reports the Android back key as Escape; back on the title screen goes to the
+			// state, which quits the game, asking for a rating first when one is due.
 			if (Input.GetKeyDown (KeyCode.Escape)) {
 				Debug.Log ("back buttone clicked: "+gameObject.name);
-                AdUtils.quitGame();
+				if(onBackButtonClicked != null)
+					onBackButtonClicked();
 			}
 		}
 	} 

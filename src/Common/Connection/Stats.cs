@@ -23,7 +23,7 @@ namespace Common.Connection
         /// Every event carries these three fields, so the server can tell games and devices apart;
         /// the platform is always sent as "android", whatever the build target.
         /// </summary>
-        private WWWForm CreateCommonWWWForm()
+        public WWWForm CreateCommonWWWForm()
         {
             WWWForm wForm = new WWWForm();
             wForm.AddField("platform", "android");

@@ -4,7 +4,6 @@ using Common.Utils;
 using Gameplay.Rules;
 using UnityEngine;
 using States;
-using Common.Managers.Pool;
 
 namespace Gameplay.Player
 {

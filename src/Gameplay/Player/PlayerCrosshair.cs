@@ -1,4 +1,5 @@
 using Gameplay.Rules;
+using Common.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,6 @@
 using Common.Managers.Audio;
 using Common.Utils;
+using Common.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 

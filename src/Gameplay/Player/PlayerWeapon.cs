@@ -1,5 +1,6 @@
 using System.Collections;
 using Common.Utils;
+using Common.Managers;
 using UnityEngine;
 
 namespace Gameplay.Player

@@ -1,3 +1,4 @@
+using Common.Managers;
 using UnityEngine;
 using System.Linq;
 

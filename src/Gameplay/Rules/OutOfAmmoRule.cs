@@ -1,6 +1,6 @@
 using UnityEngine;
 using Gameplay.Rules;
-using Gameplay.States;
+using States;
 
 namespace Gameplay.Rules
 {

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Gameplay.Rules;
-using Gameplay.States;
+using States;
 
 namespace Gameplay.Rules
 {

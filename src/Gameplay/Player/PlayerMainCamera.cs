@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Gameplay.Player
+{
+    public class PlayerMainCamera : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A run of the game from its own start, driven by the player's commands, with PlayerPrefs in
+    /// a folder of its own. Restart keeps the folder, as a second run on the same device.
+    /// </summary>
+    public sealed class GameSession : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        StringWriter output;
+        CommandRunner runner;
+
+        public GameSession()
+        {
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+            com.garbenix.utils.AdUtils.removeAdForTests = false;
+            com.garbenix.utils.AdUtils.noFillForTests = false;
+            Restart();
+        }
+
+        /// <summary>Everything printed since the last Take.</summary>
+        public string Log { get; private set; } = "";
+
+        public bool Ended { get { return runner.Ended; } }
+
+        public void Restart()
+        {
+            output = new StringWriter();
+            runner = new CommandRunner(output);
+            runner.Boot();
+        }
+
+        /// <summary>Runs the commands, one a line, and returns what they printed.</summary>
+        public string Run(string commands)
+        {
+            int start = output.GetStringBuilder().Length;
+            runner.Run(commands);
+            string printed = output.ToString().Substring(start);
+            Log += printed;
+            return printed;
+        }
+
+        public string Show() { return Run("show"); }
+
+        /// <summary>The title screen, reached from the start.</summary>
+        public GameSession AtTitle()
+        {
+            Run("wait 1");
+            return this;
+        }
+
+        public static T Find<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        public void AssertNoException()
+        {
+            Assert.DoesNotContain("Exception", Log);
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Engine.Out = Console.Out;
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+    }
+}
