@@ -164,6 +164,7 @@ namespace Gameplay.Player
                 onHitCallback = OnHit
             };
             shootingManager.RequestShoot(input);
+            shootingManager.PlayShootSound();
         }
 
         private void OnHit(ShootingManager.ShootOutput output)
