@@ -43,8 +43,14 @@ namespace Game.Tests
         /// <summary>Runs the commands, one a line, and returns what they printed.</summary>
         public string Run(string commands)
         {
+            return Run(() => runner.Run(commands));
+        }
+
+        /// <summary>Runs game code as a test's own call and returns what it printed.</summary>
+        public string Run(Action action)
+        {
             int start = output.GetStringBuilder().Length;
-            runner.Run(commands);
+            action();
             string printed = output.ToString().Substring(start);
             Log += printed;
             return printed;
@@ -56,6 +62,21 @@ namespace Game.Tests
         public GameSession AtTitle()
         {
             Run("wait 1");
+            return this;
+        }
+
+        /// <summary>
+        /// Starts level n from the title, the levels before it finished, the rules or tutorial
+        /// screen closed: play is running.
+        /// </summary>
+        public GameSession PlayLevel(int n)
+        {
+            for (int i = 1; i < n; i++)
+            {
+                PlayerPrefs.SetInt("LevelState_" + i, 0);
+            }
+            Restart();
+            Run("wait 1\nclick startButton\nclick 2\nclick playButton\nwait 1\nclick startButton");
             return this;
         }
 
