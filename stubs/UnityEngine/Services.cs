@@ -167,7 +167,8 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
-    /// <summary>Posts its form over HTTP at once; a coroutine that yields it waits for the answer.</summary>
+    /// <summary>Posts its form over HTTP and waits for the answer (or the failure) before going on,
+    /// so that no post is lost when the run goes faster than the network or ends right after.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -182,22 +183,22 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            task = Send(() => client.GetAsync(url));
+            (task = Send(() => client.GetAsync(url))).Wait();
         }
 
         public WWW(string url, WWWForm form)
         {
             this.url = url;
-            task = Send(() => client.PostAsync(url, new FormUrlEncodedContent(form.fields)));
+            (task = Send(() => client.PostAsync(url, new FormUrlEncodedContent(form.fields)))).Wait();
         }
 
         async Task Send(Func<Task<HttpResponseMessage>> request)
         {
             try
             {
-                using (HttpResponseMessage response = await request())
+                using (HttpResponseMessage response = await request().ConfigureAwait(false))
                 {
-                    text = await response.Content.ReadAsStringAsync();
+                    text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     if (!response.IsSuccessStatusCode) error = ((int)response.StatusCode) + " " + response.ReasonPhrase;
                 }
             }

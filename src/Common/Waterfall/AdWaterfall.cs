@@ -6,7 +6,7 @@ namespace Common.Waterfall
 {
     /// <summary>
     /// Shows an interstitial by trying its steps in order until one has an ad, telling the stats
-    /// server of each try and of the ad shown.
+    /// server of each try and of the ad shown. None is shown once ads are removed.
     /// </summary>
     public class AdWaterfall : MonoBehaviourSingleton<AdWaterfall>
     {
@@ -25,6 +25,10 @@ namespace Common.Waterfall
 
         public void ShowInterstitialAd(string context)
         {
+            if (AdUtils.getIsRemoveAd())
+            {
+                return;
+            }
             var statsManager = Manager.Get<StatsManager>();
             Manager.Get<HeyzapManagerV2>();
             for (int i = 0; i < steps.Length; i++)
