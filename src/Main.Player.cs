@@ -19,14 +19,14 @@ public static partial class Main
     {
         GameObject root = Root("Player");
         var input = root.AddComponent<PlayerInput>();
-        root.AddComponent<PlayerMainCamera>();
-        root.AddComponent<PlayerHitCamera>();
+        var mainCamera = root.AddComponent<PlayerMainCamera>();
+        var hitCamera = root.AddComponent<PlayerHitCamera>();
         var weapon = root.AddComponent<PlayerWeapon>();
         root.AddComponent<PlayerWeaponAnimator>();
         var crosshair = root.AddComponent<PlayerCrosshair>();
         var player = root.AddComponent<Player>();
 
-        GameObject head = Child(root.transform, "Head", new Vector3(0, 0.6f, 0));
+        GameObject head = Child(root.transform, "Eyes", new Vector3(0, 0.6f, 0));
         player.dieAnimator = head.AddComponent<Animator>();
         player.dieAnimator.runtimeAnimatorController = DieController();
 
@@ -34,6 +34,12 @@ public static partial class Main
         camera.tag = "MainCamera";
         camera.AddComponent<PermanentCameraGizmo>();
         camera.AddComponent<AudioListener>();
+        mainCamera.mainCamera = camera.GetComponent<Camera>();
+        hitCamera.hitCamera = Child(root.transform, "Hit Camera").AddComponent<Camera>();
+        hitCamera.hitCamera.depth = 1;
+        hitCamera.hitCamera.gameObject.SetActive(false);
+        hitCamera.pointsText = Label(canvas.transform, "hitPoints", "");
+        hitCamera.pointsText.gameObject.SetActive(false);
 
         player.goActiveOnlyInGameplay = new GameObject[4];
         weapon.weaponTransform = new Transform[4];
@@ -68,8 +74,8 @@ public static partial class Main
 
         GameObject analog = UI(canvas.transform, "analog");
         Picture(analog.transform, "Base");
-        Picture(analog.transform, "Stick");
         input.analog = analog.AddComponent<AnalogController>();
+        input.analog.stick = Picture(analog.transform, "Stick").rectTransform;
         return root;
     }
 
@@ -142,8 +148,27 @@ public static partial class Main
         shooting.arrowPrefab.AddComponent<ArrowSmudge>();
         shooting.bulletPrefab = Projectile("Bullet");
 
-        Root("ParticlesManager").AddComponent<ParticlesManager>();
-        Root("EnemiesSpawnersManager").AddComponent<EnemiesSpawnersManager>();
+        Root("ParticlesManager").AddComponent<ParticlesManager>().prefabs = new[] { Child(prefabs, "Blood") };
+        Enemy albino = Animal("AlbinoDeer", 1f);
+        albino.forbiddenToShoot = true;
+        Enemy bear = Animal("Bear", 1.3f);
+        bear.attacker = true;
+        Root("EnemiesSpawnersManager").AddComponent<EnemiesSpawnersManager>().prefabs = new[] { Animal("Deer", 1f), albino, bear };
+    }
+
+    /// <summary>
+    /// A blank animal facing +z, its feet at its origin: a body box and, at its front, a head
+    /// sphere, both Flesh. size 1 is a deer's.
+    /// </summary>
+    static Enemy Animal(string kind, float size)
+    {
+        var enemy = Child(prefabs, kind).AddComponent<Enemy>();
+        Solid(enemy.transform, "Body", new Vector3(0, 1, 0) * size, new Vector3(0.5f, 0.8f, 1.4f) * size, "Flesh");
+        GameObject head = Child(enemy.transform, "Head", new Vector3(0, 1.6f, 0.8f) * size);
+        head.tag = "Flesh";
+        enemy.head = head.AddComponent<SphereCollider>();
+        enemy.head.radius = 0.25f * size;
+        return enemy;
     }
 
     static GameObject Projectile(string name)

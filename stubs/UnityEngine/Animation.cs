@@ -227,8 +227,7 @@ namespace UnityEngine
             EnsureStarted();
             if (current == null) return;
             stateTime += deltaTime * speed;
-            AnimatorStateTransition fire = runtimeAnimatorController.anyStateTransitions
-                .Where(t => t.destinationState != current).FirstOrDefault(CanFire)
+            AnimatorStateTransition fire = runtimeAnimatorController.anyStateTransitions.FirstOrDefault(CanFire)
                 ?? current.transitions.FirstOrDefault(CanFire);
             if (fire == null) return;
             foreach (AnimatorCondition c in fire.conditions)
