@@ -328,11 +328,6 @@ namespace UnityEngine
             return run.handle;
         }
 
-        internal static void StopCoroutine(Coroutine handle)
-        {
-            foreach (CoroutineRun run in coroutines.Where(r => r.handle == handle).ToList()) Finish(run);
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (CoroutineRun run in coroutines.Where(r => r.owner == (object)owner).ToList()) Finish(run);

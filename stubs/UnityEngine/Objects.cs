@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-        public int GetInstanceID() { return GetHashCode(); }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -142,8 +140,6 @@ namespace UnityEngine
             get { return !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SetActive(bool value)
         {
             if (active == value) return;
@@ -230,10 +226,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.AllInHierarchyOrder().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
     }
 
     public class Component : Object
@@ -258,7 +250,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -281,7 +272,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -295,22 +285,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
-
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Invoke(this, methodName, null);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -330,26 +304,12 @@ namespace UnityEngine
         public HeaderAttribute(string header) { this.header = header; }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
-
-    public enum RuntimeInitializeLoadType
-    {
-        AfterSceneLoad,
-        BeforeSceneLoad
-    }
 
     /// <summary>The player calls each static method marked so when it boots.</summary>
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute() { }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
 }

@@ -45,10 +45,8 @@ namespace UnityEngine
         public static float time { get { return inFixedStep ? fixedStepTime : scaledTime; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
         public static float fixedTime { get { return fixedStepTime; } }
-        public static float unscaledTime { get { return realTime; } }
         public static float unscaledDeltaTime { get { return Engine.FrameDuration; } }
         public static float realtimeSinceStartup { get { return realTime; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 
     public enum KeyCode
@@ -108,7 +106,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && upThisFrame; }
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetKeyDown(KeyCode key) { return keysThisFrame.Contains(key); }
-        public static bool anyKeyDown { get { return keysThisFrame.Count > 0 || downThisFrame; } }
     }
 
     public static class Screen
@@ -118,38 +115,16 @@ namespace UnityEngine
         public static float dpi { get { return 160f; } }
     }
 
-    public enum LogType
-    {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
-    }
-
     public static class Debug
     {
         public static void Log(object message) { Engine.Out.WriteLine(message); }
-        public static void LogWarning(object message) { Engine.Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Engine.Out.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Engine.Out.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-    }
-
-    public enum RuntimePlatform
-    {
-        Android = 11,
-        LinuxPlayer = 13
     }
 
     public static class Application
     {
         public static string bundleIdentifier { get { return "com.example.huntinggame"; } }
-        public static string identifier { get { return bundleIdentifier; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
 
         /// <summary>Under the environment variable UNITY_PERSISTENT_DATA_PATH when set.</summary>
         public static string persistentDataPath
@@ -223,8 +198,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }

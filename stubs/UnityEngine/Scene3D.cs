@@ -22,8 +22,6 @@ namespace UnityEngine
         public Camera() { all.Add(this); }
 
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
 
         /// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
@@ -67,11 +65,6 @@ namespace UnityEngine
             return ViewportPointToRay(new Vector3(position.x / Screen.width, position.y / Screen.height, 0));
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Ray r = ScreenPointToRay(position);
-            return r.origin + r.direction * (position.z / Vector3.Dot(r.direction, transform.forward));
-        }
     }
 
     public struct RaycastHit
@@ -148,7 +141,7 @@ namespace UnityEngine
             if (q < 0) return false;
             float disc = b * b - q;
             if (disc < 0) return false;
-            float t = -b - Mathf.Sqrt(disc);
+            float t = -b - (float)Math.Sqrt(disc);
             if (t < 0) return false;
             distance = t;
             normal = (ray.GetPoint(t) - c).normalized;
@@ -186,22 +179,11 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-        }
-
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(new Ray(start, end - start), out hit, (end - start).magnitude, layerMask);
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask);
-        }
     }
 
     public class Shader : Object
@@ -210,8 +192,6 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-
-    public class Texture2D : Texture { }
 
     public class Sprite : Object { }
 
@@ -253,11 +233,6 @@ namespace UnityEngine
 
         public void SetTextureOffset(string property, Vector2 offset) { offsets[property ?? "_MainTex"] = offset; }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
     }
 
     public class Renderer : Component
@@ -307,6 +282,5 @@ namespace UnityEngine
 
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
 
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 }

@@ -42,11 +42,6 @@ namespace UnityEngine.Audio
 
         public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
 
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            return groups.Where(g => g.name.Contains(subPath)).ToArray();
-        }
-
         internal bool Audible(AudioMixerGroup group)
         {
             for (AudioMixerGroup g = group; g != null; g = g.parent)
@@ -83,10 +78,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public bool mute;
-        public bool playOnAwake;
         public float spatialBlend;
         public AudioMixerGroup outputAudioMixerGroup;
         [NonSerialized] float startedAt = -1;
@@ -108,11 +101,6 @@ namespace UnityEngine
             if (Audible(clip)) Debug.Log("[audio] " + clip.name);
         }
 
-        public void PlayOneShot(AudioClip c)
-        {
-            if (Audible(c)) Debug.Log("[audio] " + c.name);
-        }
-
         public void Stop() { startedAt = -1; }
     }
 }
@@ -128,7 +116,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
     }
 
     public static class SceneManager
@@ -145,8 +132,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>At the frame's end the scene's objects go, except those kept; then sceneLoaded.</summary>
         public static void LoadScene(string sceneName) { Engine.RequestSceneLoad(sceneName); }
-
-        public static Scene GetActiveScene() { return active; }
 
         internal static void Loaded(string sceneName)
         {

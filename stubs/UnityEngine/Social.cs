@@ -8,26 +8,6 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum UserScope
-    {
-        Global,
-        FriendsOnly
-    }
-
-    public enum TimeScope
-    {
-        Today,
-        Week,
-        AllTime
-    }
-
-    public struct Range
-    {
-        public int from;
-        public int count;
-        public Range(int fromValue, int valueCount) { from = fromValue; count = valueCount; }
-    }
-
     public interface IUserProfile
     {
         string userName { get; }

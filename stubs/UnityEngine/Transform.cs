@@ -61,7 +61,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Transform parent
@@ -81,20 +80,11 @@ namespace UnityEngine
             return children[index];
         }
 
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-
         public void SetAsLastSibling()
         {
             if (parentTransform == null) return;
             parentTransform.children.Remove(this);
             parentTransform.children.Add(this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(0, this);
         }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -138,18 +128,10 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
         public void LookAt(Vector3 worldPosition)
         {
             rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
         }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
-
-        public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
-
-        public void Translate(Vector3 translation) { position = position + rotation * translation; }
 
         /// <summary>A child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string n)

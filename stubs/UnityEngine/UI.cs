@@ -23,8 +23,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
         {
@@ -37,8 +35,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -96,7 +92,6 @@ namespace UnityEngine
 
         public RenderMode renderMode = RenderMode.ScreenSpaceCamera;
         public Camera worldCamera;
-        public int sortingOrder;
 
         public Canvas() { all.Add(this); }
 
@@ -121,7 +116,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -130,7 +124,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
@@ -142,17 +135,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite;
-        public Type type;
-        public float fillAmount = 1f;
     }
 
     public class RawImage : Graphic
@@ -249,12 +232,9 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
         public float verticalNormalizedPosition;
-        public float horizontalNormalizedPosition;
     }
 
     public class GridLayoutGroup : Behaviour
     {
-        public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
     }
 }
