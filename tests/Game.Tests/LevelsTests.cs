@@ -100,6 +100,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARankingLevelsBestTimeIsKeptAndShown()
+        {
+            using (var game = new GameSession())
+            {
+                for (int i = 1; i < 5; i++)
+                {
+                    PlayerPrefs.SetInt("LevelState_" + i, 0);
+                }
+                game.Restart();
+                game.Run("wait 1\nclick startButton\nclick 2\nclick playButton");
+                Assert.True(Machine.IsCurrentStateA<StartLevelState>());
+                game.Run("click playButton\nwait 1\nclick startButton\nwait 3");
+                // A perfect shot at the deer's head, through the game's own shooting.
+                Vector3 from = Camera.main.transform.position;
+                Vector3 head = GameSession.Find<Gameplay.Enemies.Enemy>().head.transform.position;
+                Manager.Get<Gameplay.Player.ShootingManager>().RequestShoot(new Gameplay.Player.ShootingManager.ShootInput { position = from, direction = (head - from).normalized, speed = 400 });
+                game.Run("wait 2");
+                Assert.True(Machine.IsCurrentStateA<SuccessState>());
+                float time = PlayerPrefs.GetFloat("LEADERBOARD_ID_LEVEL_5");
+                // Three seconds of play, the arrow's flight, and the wait before the success screen.
+                Assert.InRange(time, 4f, 5f);
+                Assert.Contains("00:05", game.Show());
+
+                game.Restart();
+                game.Run("wait 1\nclick startButton\nclick 1 5\nclick playButton");
+                Assert.Contains("Score 00:04", game.Show());
+            }
+        }
+
+        [Fact]
         public void AWinningTimeRuleReadsAsSurvive()
         {
             using (var game = new GameSession().AtTitle())
