@@ -66,17 +66,24 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts level n from the title, the levels before it finished, the rules or tutorial
+        /// Starts level n from the title as a new user does, the levels before it finished and,
+        /// past weapon 1, that weapon unlocked and equipped in the shop; the rules or tutorial
         /// screen closed: play is running.
         /// </summary>
-        public GameSession PlayLevel(int n)
+        public GameSession PlayLevel(int n, int weapon = 1)
         {
             for (int i = 1; i < n; i++)
             {
                 PlayerPrefs.SetInt("LevelState_" + i, 0);
             }
+            PlayerPrefs.SetInt("NumberOfWatchedAds", weapon > 1 ? 10 : 0);
             Restart();
-            Run("wait 1\nclick startButton\nclick 2\nclick playButton\nwait 1\nclick startButton");
+            Run("wait 1\nclick startButton\nclick 2");
+            if (weapon > 1)
+            {
+                Run("click weaponButton[" + (weapon - 1) + "]");
+            }
+            Run("click playButton\nwait 1\nclick startButton\nwait 1");
             return this;
         }
 

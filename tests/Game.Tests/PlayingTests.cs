@@ -21,25 +21,9 @@ namespace Game.Tests
         static StateMachineManager Machine { get { return Manager.Get<StateMachineManager>(); } }
         static Stats Stats { get { return Manager.Get<RulesManager>().stats; } }
 
-        /// <summary>
-        /// Level no, played as a new user does from the title, with the levels before it finished
-        /// and the weapon equipped in the shop.
-        /// </summary>
         static GameSession AtLevel(int no, int weapon = 1)
         {
-            var game = new GameSession();
-            for (int i = 1; i < no; i++)
-            {
-                PlayerPrefs.SetInt("LevelState_" + i, 0);
-            }
-            PlayerPrefs.SetInt("NumberOfWatchedAds", 10);
-            game.Restart();
-            game.Run("wait 2\nclick startButton\nclick 2");
-            if (weapon > 1)
-            {
-                game.Run("click weaponButton[" + (weapon - 1) + "]");
-            }
-            game.Run("click playButton\nwait 2\nclick startButton\nwait 1");
+            var game = new GameSession().PlayLevel(no, weapon);
             Assert.True(Machine.IsCurrentStateA<GameplayState>());
             return game;
         }

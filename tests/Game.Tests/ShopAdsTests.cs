@@ -104,7 +104,7 @@ namespace Game.Tests
             // Level 3 is won by surviving 15 s; the model asks for an ad before level 4.
             using (var game = new GameSession().PlayLevel(3))
             {
-                game.Run("wait 17");
+                game.Run("wait 16");
                 Assert.True(Machine.IsCurrentStateA<SuccessState>());
                 Assert.DoesNotContain("interstitial shown", game.Log);
                 Assert.Contains("[Heyzap] interstitial shown: Success", game.Run("wait 1"));
