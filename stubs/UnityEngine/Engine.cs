@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-        public static int FrameCount { get; private set; }
-
         /// <summary>Clears the scene and every engine-wide value, for a new run in this process.</summary>
         public static void Reset()
         {
@@ -38,7 +36,6 @@ namespace UnityEngine
             destroyQueue.Clear();
             sceneToLoad = null;
             QuitRequested = false;
-            FrameCount = 0;
             Time.Reset();
             Input.Reset();
             Random.Reset();
@@ -62,7 +59,6 @@ namespace UnityEngine
         /// <summary>Runs one frame of 1/30 s.</summary>
         public static void Step()
         {
-            FrameCount++;
             Time.Advance(FrameDuration);
             Input.BeginFrame();
             Canvas.PlaceAll();
