@@ -18,6 +18,16 @@ public static partial class Main
         achievements = Press(view, "Achievements");
     }
 
+    /// <summary>
+    /// A dialog's panel: its content, whose first child is a header with the title's text.
+    /// </summary>
+    static Transform PanelContent(Transform view)
+    {
+        Transform content = UI(UI(view, "Panel").transform, "Content").transform;
+        Label(UI(content, "Header").transform, "Text", "");
+        return content;
+    }
+
     static LoadingStateConnector LoadingView()
     {
         var view = View<LoadingStateConnector>();
@@ -144,8 +154,7 @@ public static partial class Main
         Corner(t, out view.soundOnOffButton, out view.achievementsButton);
         Label(t, "LevelCaption", "关卡");
         Picture(t, "Decoration");
-        Transform content = UI(UI(t, "Panel").transform, "Content").transform;
-        Label(UI(content, "Header").transform, "Text", "");
+        Transform content = PanelContent(t);
         view.rulesContainer = (RectTransform)UI(content, "Rules").transform;
         view.startButton = Press(UI(content, "Footer").transform, "Start", "");
         view.levelText = Label(UI(content, "LevelBadge").transform, "Text", "");
@@ -168,8 +177,7 @@ public static partial class Main
         Corner(t, out view.soundOnOffButton, out view.achievementsButton);
         view.menuButton = Press(t, "Menu");
         Picture(t, "Hand");
-        Transform content = UI(UI(t, "Panel").transform, "Content").transform;
-        Label(UI(content, "Header").transform, "Text", "");
+        Transform content = PanelContent(t);
         Transform steps = UI(content, "Steps").transform;
         for (int i = 1; i <= 3; i++)
         {
@@ -210,8 +218,7 @@ public static partial class Main
         Transform t = view.transform;
         Corner(t, out view.soundOnOffButton, out view.achievementsButton);
         view.backToMapButton = Press(t, "BackToMap");
-        Transform content = UI(UI(t, "Panel").transform, "Content").transform;
-        Label(UI(content, "Header").transform, "Text", "");
+        Transform content = PanelContent(t);
         view.pointsGameObject = UI(content, "Points");
         Label(view.pointsGameObject.transform, "Text", "");
         view.leadershipsButton = Press(content, "Leaderships", "排行榜");
@@ -229,8 +236,7 @@ public static partial class Main
         Corner(t, out view.soundOnOffButton, out view.achievementsButton);
         view.backToMapButton = Press(t, "BackToMap");
         Picture(t, "Hint");
-        Transform content = UI(UI(t, "Panel").transform, "Content").transform;
-        Label(UI(content, "Header").transform, "Text", "");
+        Transform content = PanelContent(t);
         view.pointsGameObject = UI(content, "Points");
         Label(view.pointsGameObject.transform, "Text", "");
         view.additionalInfoGameObject = UI(content, "AdditionalInfo");
@@ -251,8 +257,7 @@ public static partial class Main
         view.waitingOverlayGameObject = UI(t, "Waiting");
         Label(view.waitingOverlayGameObject.transform, "Text", "请稍候...");
         view.waitingOverlayGameObject.SetActive(false);
-        Transform content = UI(UI(t, "Panel").transform, "Content").transform;
-        Label(UI(content, "Header").transform, "Text", "");
+        Transform content = PanelContent(t);
         Label(content, "Message", "");
         view.okButton = Press(UI(content, "Footer").transform, "Ok", "");
         Picture(t, "Hint");
