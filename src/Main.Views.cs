@@ -280,6 +280,9 @@ public static partial class Main
         view.currentOverlay = new GameObject[4];
         view.overlayLockedButton = new Button[4];
         view.watchAdsButton = new GameObject[4];
+        view.buttonLocked = new Sprite { name = "buttonLocked" };
+        view.buttonCurrent = new Sprite { name = "buttonCurrent" };
+        view.buttonEquip = new Sprite { name = "buttonEquip" };
         for (int i = 0; i < 4; i++)
         {
             Transform panel = UI(UI(row, "Weapon" + (i + 1)).transform, "Panel").transform;
@@ -290,7 +293,7 @@ public static partial class Main
                 Label(UI(panel, part).transform, "Text", "");
             }
             view.weaponButton[i] = Press(panel, "Equip", "");
-            view.watchAdsButton[i] = Press(panel, "WatchAds", "").gameObject;
+            view.watchAdsButton[i] = Label(panel, "WatchAds", "").gameObject;
             view.currentOverlay[i] = Picture(panel, "Current").gameObject;
             view.currentOverlay[i].SetActive(false);
             view.overlayLockedButton[i] = Press(panel, "Locked");

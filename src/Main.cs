@@ -218,7 +218,7 @@ public static partial class Main
         Root("StatsManager").AddComponent<StatsManager>();
         Root("FeedbackManager").AddComponent<FeedbackManager>();
         Root("SocialPlatformManager").AddComponent<SocialPlatformManager>();
-        Root("CrosspromoManager").AddComponent<CrosspromoManager>();
+        Root("CrosspromoManager").AddComponent<CrosspromoManager>().icon = new Sprite { name = "icon" };
         Root("HeyzapManagerV2").AddComponent<HeyzapManagerV2>();
         Root("LevelsManager").AddComponent<LevelsManager>();
         Root("RulesManager").AddComponent<RulesManager>();

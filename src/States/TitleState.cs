@@ -59,17 +59,20 @@ namespace States
         public override void UpdateState()
         {
             base.UpdateState();
-            // Visibility is rechecked every frame, so toggling developer mode takes effect without
-            // re-entering the state.
+            // The ad tests button shows only in developer mode, that is in a development build.
             connector.adTestsButton.gameObject.SetActive(MonoBehaviourSingleton<DeveloperModeBehaviour>.get.isDeveloper);
         }
 
         /// <summary>
         /// Quits through the ad plugin; when a rating is due, the rating prompt comes first and
-        /// quits when it is done.
+        /// quits when it is done. Back does nothing while another state is over the title.
         /// </summary>
         private void OnBack()
         {
+            if (!Manager.Get<StateMachineManager>().IsCurrentStateA<TitleState>())
+            {
+                return;
+            }
             if (Manager.Get<ModelManager>().timeBasedRateUs.HasToShowRateUs())
             {
                 Manager.Get<StateMachineManager>().PushState<RateUsState>(new RateUsStateStartParameter { onDone = AdUtils.quitGame });

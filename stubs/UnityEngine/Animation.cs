@@ -354,7 +354,8 @@ namespace UnityEngine
                     s.time += deltaTime * s.speed;
                     if (s.time > s.length || s.time < 0)
                     {
-                        s.time = Mathf.Clamp(s.time, 0, s.length);
+                        // A once clip stops at either end and rewinds, so the next Play starts over.
+                        s.time = 0;
                         s.enabled = false;
                     }
                 }

@@ -117,6 +117,9 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>True only when the environment variable UNITY_DEVELOPMENT_BUILD is 1.</summary>
+        public static bool isDebugBuild { get { return Environment.GetEnvironmentVariable("UNITY_DEVELOPMENT_BUILD") == "1"; } }
+
         public static void Log(object message) { Engine.Out.WriteLine(message); }
         public static void LogError(object message) { Engine.Out.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Engine.Out.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }

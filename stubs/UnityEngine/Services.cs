@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio (plain: an audible Play prints "[audio] <clip name>"), scenes
-// (LoadScene at the frame's end, then sceneLoaded), WWW (a real HTTP post, asynchronous) and
+// (LoadScene at the frame's end, then sceneLoaded), WWW (a real HTTP post; the frame waits for its answer) and
 // AndroidJavaClass (the static methods of the C# class with that full name, in stubs/Plugins).
 using System;
 using System.Collections.Generic;

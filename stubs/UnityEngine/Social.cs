@@ -17,6 +17,7 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
+        void LoadFriends(Action<bool> callback);
         bool authenticated { get; }
         IUserProfile[] friends { get; }
     }
@@ -56,7 +57,15 @@ namespace UnityEngine.SocialPlatforms
             public string userName { get { return "Player"; } }
             public string id { get { return "local"; } }
             public bool authenticated { get; set; }
-            public IUserProfile[] friends { get { return new IUserProfile[0]; } }
+            /// <summary>Empty until LoadFriends; the stand-in's own list has no one.</summary>
+            public IUserProfile[] friends { get; private set; } = new IUserProfile[0];
+            readonly IUserProfile[] ownFriends = new IUserProfile[0];
+
+            public void LoadFriends(Action<bool> callback)
+            {
+                friends = ownFriends;
+                if (callback != null) callback(authenticated);
+            }
 
             public void Authenticate(Action<bool> callback)
             {

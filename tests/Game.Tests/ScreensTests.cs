@@ -38,6 +38,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnlyADevelopmentBuildOffersTheAdTestSuite()
+        {
+            using (var game = new GameSession().AtTitle())
+            {
+                Assert.Contains("no active button named adTestsButton", game.Run("click adTestsButton"));
+                System.Environment.SetEnvironmentVariable("UNITY_DEVELOPMENT_BUILD", "1");
+                try
+                {
+                    game.Restart();
+                    Assert.Contains("[Heyzap] mediation test suite", game.Run("wait 1\nclick adTestsButton"));
+                }
+                finally
+                {
+                    System.Environment.SetEnvironmentVariable("UNITY_DEVELOPMENT_BUILD", null);
+                }
+            }
+        }
+
+        [Fact]
         public void BackKeyQuitsThroughThePluginWhenNoRatingIsDue()
         {
             using (var game = new GameSession().AtTitle())
@@ -54,7 +73,9 @@ namespace Game.Tests
         {
             using (var game = new GameSession().AtTitle())
             {
-                game.Run("wait 310\nkey Escape");
+                // A second back while the prompt is up brings no second prompt.
+                string log = game.Run("wait 310\nkey Escape\nkey Escape");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "WINDOW_SLIDE_IN"));
                 Assert.False(game.Ended);
                 Assert.True(Manager.Get<StateMachineManager>().IsCurrentStateA<RateUsState>());
                 // Star 0 is at 540 on the screen: 50 px to its right gives two stars.

@@ -20,7 +20,15 @@ namespace Common.Managers
 
             public void SignIn()
             {
-                Social.localUser.Authenticate(success => Debug.Log("Signed in to the social platform: " + success));
+                Social.localUser.Authenticate(success =>
+                {
+                    Debug.Log("Signed in to the social platform: " + success);
+                    // The friends are known only once loaded, and their best times read from them.
+                    if (success)
+                    {
+                        Social.localUser.LoadFriends(loaded => Debug.Log("Friends loaded: " + loaded));
+                    }
+                });
             }
 
             public void LoadPlayerScore(string rankingId, Action<IScore> callback)
