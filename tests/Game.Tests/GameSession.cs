@@ -87,6 +87,14 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>A perfect shot at the first animal's head, through the game's own shooting.</summary>
+        public void ShootAtTheHead()
+        {
+            Vector3 from = Camera.main.transform.position;
+            Vector3 head = Find<Gameplay.Enemies.Enemy>().head.transform.position;
+            Common.Managers.Manager.Get<Gameplay.Player.ShootingManager>().RequestShoot(new Gameplay.Player.ShootingManager.ShootInput { position = from, direction = (head - from).normalized, speed = 400 });
+        }
+
         public static T Find<T>() where T : UnityEngine.Object
         {
             return UnityEngine.Object.FindObjectOfType<T>();

@@ -55,7 +55,7 @@ namespace Game.Tests
         {
             using (var game = new GameSession().PlayLevel(2))
             {
-                game.Run("wait 23");
+                Assert.Contains("[audio] LEVEL_FAILURE", game.Run("wait 23"));
                 Assert.True(Machine.IsCurrentStateA<FailureState>());
                 Assert.Contains("时间用尽", game.Show());
                 game.Run("click restartButton\nwait 1");
@@ -88,8 +88,11 @@ namespace Game.Tests
         {
             using (var game = new GameSession().PlayLevel(3))
             {
-                game.Run("wait 18");
+                game.Run("wait 16");
                 Assert.True(Machine.IsCurrentStateA<SuccessState>());
+                // The model asks for an ad before level 4: the waterfall's interstitial, a second later.
+                Assert.DoesNotContain("interstitial shown", game.Log);
+                Assert.Contains("[Heyzap] interstitial shown: Success", game.Run("wait 1"));
                 Assert.Equal(LevelsManager.LevelState.FINISHED, Manager.Get<LevelsManager>().GetStateFor(Manager.Get<LevelsManager>().GetConfigWithNo(3)));
                 game.Run("click nextLevelButton");
                 Assert.True(Machine.IsCurrentStateA<ShopState>());
@@ -97,6 +100,18 @@ namespace Game.Tests
                 Assert.True(Machine.IsCurrentStateA<DisplayRulesState>());
                 Assert.Equal(4, Manager.Get<LevelsManager>().lastPlayedLevelNo);
             }
+        }
+
+        /// <summary>
+        /// Runs the commands, then a perfect shot at the deer's head; answers the success screen.
+        /// </summary>
+        static string WinWithAHeadShot(GameSession game, string commands)
+        {
+            game.Run(commands);
+            game.ShootAtTheHead();
+            game.Run("wait 2");
+            Assert.True(Machine.IsCurrentStateA<SuccessState>());
+            return game.Show();
         }
 
         [Fact]
@@ -111,17 +126,11 @@ namespace Game.Tests
                 game.Restart();
                 game.Run("wait 1\nclick startButton\nclick 2\nclick playButton");
                 Assert.True(Machine.IsCurrentStateA<StartLevelState>());
-                game.Run("click playButton\nwait 1\nclick startButton\nwait 3");
-                // A perfect shot at the deer's head, through the game's own shooting.
-                Vector3 from = Camera.main.transform.position;
-                Vector3 head = GameSession.Find<Gameplay.Enemies.Enemy>().head.transform.position;
-                Manager.Get<Gameplay.Player.ShootingManager>().RequestShoot(new Gameplay.Player.ShootingManager.ShootInput { position = from, direction = (head - from).normalized, speed = 400 });
-                game.Run("wait 2");
-                Assert.True(Machine.IsCurrentStateA<SuccessState>());
-                float time = PlayerPrefs.GetFloat("LEADERBOARD_ID_LEVEL_5");
                 // Three seconds of play, the arrow's flight, and the wait before the success screen.
-                Assert.InRange(time, 4f, 5f);
-                Assert.Contains("00:05", game.Show());
+                Assert.Contains("00:05", WinWithAHeadShot(game, "click playButton\nwait 1\nclick startButton\nwait 3"));
+                // A slower second win keeps the first time.
+                Assert.Contains("00:08", WinWithAHeadShot(game, "click restartButton\nwait 1\nclick startButton\nwait 6"));
+                Assert.InRange(PlayerPrefs.GetFloat("LEADERBOARD_ID_LEVEL_5"), 4f, 5f);
 
                 game.Restart();
                 game.Run("wait 1\nclick startButton\nclick 1 5\nclick playButton");

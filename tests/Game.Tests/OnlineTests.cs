@@ -89,8 +89,11 @@ namespace Game.Tests
             using (var game = new GameSession().AtTitle())
             {
                 var levels = Manager.Get<LevelsManager>();
-                levels.FinishedLevel(levels.GetConfigWithNo(5), new Stats { maxTime = 60, remainingTime = 50 });
-                levels.FinishedLevel(levels.GetConfigWithNo(5), new Stats { maxTime = 60, remainingTime = 48 });
+                // The best of three times, 10 s, is neither the first nor the last reported.
+                foreach (float remaining in new[] { 48f, 50f, 49f })
+                {
+                    levels.FinishedLevel(levels.GetConfigWithNo(5), new Stats { maxTime = 60, remainingTime = remaining });
+                }
                 var social = Manager.Get<SocialPlatformManager>().social;
                 long mine = 0, best = 0;
                 string id = "LEADERBOARD_ID_LEVEL_5";
@@ -110,39 +113,41 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AchievementsRules()
+        public void AchievementsAreEarnedThroughPlay()
+        {
+            // The last level, the others finished: the bear.
+            using (var game = new GameSession().PlayLevel(7))
+            {
+                game.Run("down 640 360\nmove 640 260\nwait 0.5\nup\nwait 0.5");
+                Assert.Equal(new[] { GooglePlayGamesConstants.achievement_facepalm }, Unlocked());
+                game.Run("wait 11");
+                Assert.Contains(GooglePlayGamesConstants.achievement_heart_attack, Unlocked());
+                game.Run("click restartButton\nwait 1\nclick startButton");
+                Assert.Contains(GooglePlayGamesConstants.achievement_thank_you_please_come_again, Unlocked());
+                game.ShootAtTheHead();
+                game.Run("wait 2");
+                Assert.True(Manager.Get<StateMachineManager>().IsCurrentStateA<SuccessState>());
+                Assert.Equal(new[]
+                {
+                    GooglePlayGamesConstants.achievement_facepalm, GooglePlayGamesConstants.achievement_heart_attack,
+                    GooglePlayGamesConstants.achievement_thank_you_please_come_again, GooglePlayGamesConstants.achievement_bulls_eye,
+                    GooglePlayGamesConstants.achievement_rookie_balboa, GooglePlayGamesConstants.achievement_half_man_half_game
+                }, Unlocked());
+            }
+        }
+
+        [Fact]
+        public void FiveHitsInARowAreRewardedAndAMissBreaksTheRow()
         {
             using (var game = new GameSession().AtTitle())
             {
                 var achievements = Manager.Get<AchievementsManager>();
-                var stats = Manager.Get<RulesManager>().stats;
                 for (int i = 0; i < 4; i++) achievements.NotifyHit(Enemy.MAX_POINTS - 1);
-                Assert.Empty(Unlocked());
                 achievements.NotifyMiss();
                 for (int i = 0; i < 4; i++) achievements.NotifyHit(Enemy.MAX_POINTS - 1);
-                Assert.Single(Unlocked());
-                achievements.NotifyHit(Enemy.MAX_POINTS);
-                Assert.Equal(3, Unlocked().Length);
-                achievements.NotifyLevelFinished(1, true);
-                Assert.Equal(4, Unlocked().Length);
-                for (int i = 1; i <= 3; i++) PlayerPrefs.SetInt("LevelState_" + i, 0);
-                achievements.NotifyLevelFinished(4, true);
-                stats.hp = 1;
-                achievements.NotifyLevelFinished(2, false);
-                Manager.Get<LevelsManager>().lastPlayedLevelNo = 3;
-                achievements.NotifyNewSession();
-                Assert.Equal(5, Unlocked().Length);
-                stats.hp = 0;
-                achievements.NotifyLevelFinished(3, false);
-                achievements.NotifyNewSession();
-                achievements.NotifyMiss();
-                Assert.Equal(new[]
-                {
-                    GooglePlayGamesConstants.achievement_facepalm, GooglePlayGamesConstants.achievement_bulls_eye,
-                    GooglePlayGamesConstants.achievement_legolas_is_that_you, GooglePlayGamesConstants.achievement_rookie_balboa,
-                    GooglePlayGamesConstants.achievement_half_man_half_game, GooglePlayGamesConstants.achievement_heart_attack,
-                    GooglePlayGamesConstants.achievement_thank_you_please_come_again
-                }, Unlocked());
+                Assert.DoesNotContain(GooglePlayGamesConstants.achievement_legolas_is_that_you, Unlocked());
+                achievements.NotifyHit(Enemy.MAX_POINTS - 1);
+                Assert.Contains(GooglePlayGamesConstants.achievement_legolas_is_that_you, Unlocked());
             }
         }
 

@@ -94,20 +94,8 @@ namespace Game.Tests
                 // Failing level 3 with a level finished is where the model asks for an ad.
                 game.Run("wait 2");
                 Assert.DoesNotContain("skipButton", game.Show());
-                Assert.DoesNotContain("interstitial", game.Log);
-            }
-        }
-
-        [Fact]
-        public void TheSuccessScreenShowsTheWaterfallsInterstitialASecondLater()
-        {
-            // Level 3 is won by surviving 15 s; the model asks for an ad before level 4.
-            using (var game = new GameSession().PlayLevel(3))
-            {
-                game.Run("wait 16");
-                Assert.True(Machine.IsCurrentStateA<SuccessState>());
-                Assert.DoesNotContain("interstitial shown", game.Log);
-                Assert.Contains("[Heyzap] interstitial shown: Success", game.Run("wait 1"));
+                // Asking for one prints "loadInterstitialAd..." or "interstitial shown".
+                Assert.DoesNotMatch("(?i)interstitial", game.Log);
             }
         }
 

@@ -1,23 +1,11 @@
 using Common.Managers;
 using Gameplay.Player;
-using States;
 using Xunit;
 
 namespace Game.Tests
 {
     public class SoundTests
     {
-        [Fact]
-        public void LosingPlaysTheFailureJingle()
-        {
-            using (var game = new GameSession().PlayLevel(2))
-            {
-                string log = game.Run("wait 23");
-                Assert.Contains("[audio] LEVEL_FAILURE", log);
-                Assert.True(Manager.Get<StateMachineManager>().IsCurrentStateA<FailureState>());
-            }
-        }
-
         [Fact]
         public void TheSoundSwitchSilencesEverythingAndIsKept()
         {
