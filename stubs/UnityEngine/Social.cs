@@ -57,13 +57,11 @@ namespace UnityEngine.SocialPlatforms
             public string userName { get { return "Player"; } }
             public string id { get { return "local"; } }
             public bool authenticated { get; set; }
-            /// <summary>Empty until LoadFriends; the stand-in's own list has no one.</summary>
-            public IUserProfile[] friends { get; private set; } = new IUserProfile[0];
-            readonly IUserProfile[] ownFriends = new IUserProfile[0];
+            /// <summary>The stand-in's player has no friends, loaded or not.</summary>
+            public IUserProfile[] friends { get { return new IUserProfile[0]; } }
 
             public void LoadFriends(Action<bool> callback)
             {
-                friends = ownFriends;
                 if (callback != null) callback(authenticated);
             }
 

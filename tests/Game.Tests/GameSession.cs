@@ -87,12 +87,18 @@ namespace Game.Tests
             return this;
         }
 
-        /// <summary>A perfect shot at the first animal's head, through the game's own shooting.</summary>
-        public void ShootAtTheHead()
+        /// <summary>
+        /// A perfect shot at the first animal's head, through the game's own shooting, that wins
+        /// the level; answers the success screen.
+        /// </summary>
+        public string WinWithAHeadShot()
         {
             Vector3 from = Camera.main.transform.position;
             Vector3 head = Find<Gameplay.Enemies.Enemy>().head.transform.position;
             Common.Managers.Manager.Get<Gameplay.Player.ShootingManager>().RequestShoot(new Gameplay.Player.ShootingManager.ShootInput { position = from, direction = (head - from).normalized, speed = 400 });
+            Run("wait 2");
+            Assert.True(Common.Managers.Manager.Get<Common.Managers.StateMachineManager>().IsCurrentStateA<States.SuccessState>());
+            return Show();
         }
 
         public static T Find<T>() where T : UnityEngine.Object

@@ -102,18 +102,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// Runs the commands, then a perfect shot at the deer's head; answers the success screen.
-        /// </summary>
-        static string WinWithAHeadShot(GameSession game, string commands)
-        {
-            game.Run(commands);
-            game.ShootAtTheHead();
-            game.Run("wait 2");
-            Assert.True(Machine.IsCurrentStateA<SuccessState>());
-            return game.Show();
-        }
-
         [Fact]
         public void ARankingLevelsBestTimeIsKeptAndShown()
         {
@@ -127,9 +115,11 @@ namespace Game.Tests
                 game.Run("wait 1\nclick startButton\nclick 2\nclick playButton");
                 Assert.True(Machine.IsCurrentStateA<StartLevelState>());
                 // Three seconds of play, the arrow's flight, and the wait before the success screen.
-                Assert.Contains("00:05", WinWithAHeadShot(game, "click playButton\nwait 1\nclick startButton\nwait 3"));
+                game.Run("click playButton\nwait 1\nclick startButton\nwait 3");
+                Assert.Contains("00:05", game.WinWithAHeadShot());
                 // A slower second win keeps the first time.
-                Assert.Contains("00:08", WinWithAHeadShot(game, "click restartButton\nwait 1\nclick startButton\nwait 6"));
+                game.Run("click restartButton\nwait 1\nclick startButton\nwait 6");
+                Assert.Contains("00:08", game.WinWithAHeadShot());
                 Assert.InRange(PlayerPrefs.GetFloat("LEADERBOARD_ID_LEVEL_5"), 4f, 5f);
 
                 game.Restart();

@@ -124,9 +124,7 @@ namespace Game.Tests
                 Assert.Contains(GooglePlayGamesConstants.achievement_heart_attack, Unlocked());
                 game.Run("click restartButton\nwait 1\nclick startButton");
                 Assert.Contains(GooglePlayGamesConstants.achievement_thank_you_please_come_again, Unlocked());
-                game.ShootAtTheHead();
-                game.Run("wait 2");
-                Assert.True(Manager.Get<StateMachineManager>().IsCurrentStateA<SuccessState>());
+                game.WinWithAHeadShot();
                 Assert.Equal(new[]
                 {
                     GooglePlayGamesConstants.achievement_facepalm, GooglePlayGamesConstants.achievement_heart_attack,
