@@ -32,10 +32,22 @@ namespace States
 		/// </summary>
 		int starNo = 1;
 
+		/// <summary>
+		/// How many stars were lit on the last frame the pointer was held. Only a star beyond them
+		/// is animated, so a held star's tweens run once instead of restarting from its shifted place.
+		/// </summary>
+		int litStars;
+
+		/// <summary>
+		/// Star 0's place before any tween moves it; the rating is measured from there.
+		/// </summary>
+		Vector3 firstStarLocalPosition;
+
         void Awake ()
         {
             // Indexes stars 0–4. An array shorter than five throws here.
             AssertNotNull(new UnityEngine.Object[] { stars[0], stars[1], stars[2], stars[3], stars[4], applyButton, returnButton, soundOnOffButton });
+            firstStarLocalPosition = stars[0].transform.localPosition;
 
             applyButton.onClick.AddListener(() =>
             {
@@ -66,7 +78,11 @@ namespace States
         /// </summary>
         void AnimateStar (Image star)
         {
-            // Called every frame the button is held, so these tweens are restarted repeatedly.
+            if (Array.IndexOf(stars, star) < litStars)
+            {
+                return;
+            }
+
             iTween.MoveFrom(star.gameObject, iTween.Hash("x", star.transform.position.x - 20, "time", 0.8f, "islocal", false, "easetype", "easeOutElastic"));
             iTween.ColorFrom(star.gameObject, iTween.Hash("color", Color.white, "time", 0.8f));
 
@@ -79,15 +95,15 @@ namespace States
         // Update is called once per frame
         void Update () {
 
-            // While the primary button or touch is held, the horizontal screen offset from star 0
-            // sets the rating. The thresholds are 0, 40, 60, 105 and 140 px, and later checks
-            // overwrite starNo. A 70 px offset gives 3. An offset of 0 or less leaves starNo
+            // While the primary button or touch is held, the horizontal screen offset from star 0's
+            // resting place sets the rating. The thresholds are 0, 40, 60, 105 and 140 px, and later
+            // checks overwrite starNo. A 70 px offset gives 3. An offset of 0 or less leaves starNo
             // unchanged.
             if (Input.GetMouseButton(0))
             {
                 // Requires a camera tagged MainCamera. Camera.main is null otherwise, and this
                 // line throws.
-                Vector3 v = Input.mousePosition - Camera.main.WorldToScreenPoint(stars[0].transform.position);
+                Vector3 v = Input.mousePosition - Camera.main.WorldToScreenPoint(stars[0].transform.parent.TransformPoint(firstStarLocalPosition));
 
                 if (v.x > 0)
                 {
@@ -144,6 +160,8 @@ namespace States
                 {
                     stars[4].transform.localScale = Vector3.one * 0.5f;
                 }
+
+                litStars = v.x > 0 ? starNo : 0;
             }
         }
     }

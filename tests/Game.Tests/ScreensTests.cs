@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackKeyAsksForARatingOnceOneIsDueAndTwoStarsLeadToFeedback()
+        public void BackKeyAsksForARatingOnceOneIsDueAndThreeStarsHeldLeadToFeedback()
         {
             using (var game = new GameSession().AtTitle())
             {
@@ -78,8 +78,9 @@ namespace Game.Tests
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "WINDOW_SLIDE_IN"));
                 Assert.False(game.Ended);
                 Assert.True(Manager.Get<StateMachineManager>().IsCurrentStateA<RateUsState>());
-                // Star 0 is at 540 on the screen: 50 px to its right gives two stars.
-                game.Run("down 540 360\nmove 590 360\nup\nclick applyButton");
+                // Star 0 is at 540 on the screen: 90 px to its right gives three stars, however long
+                // the pointer is held there.
+                game.Run("down 540 360\nmove 630 360\nwait 1\nup\nclick applyButton");
                 Assert.True(Manager.Get<StateMachineManager>().IsCurrentStateA<FeedbackState>());
                 game.Run("click returnButton");
                 Assert.True(Manager.Get<StateMachineManager>().IsCurrentStateA<RateUsState>());

@@ -57,7 +57,7 @@ namespace Gameplay.Player
             }
         }
 
-        private void OnEnabled()
+        private void OnEnable()
         {
             currentAlpha = 0;
         }
