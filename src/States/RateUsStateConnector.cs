@@ -39,15 +39,16 @@ namespace States
 		int litStars;
 
 		/// <summary>
-		/// Star 0's place before any tween moves it; the rating is measured from there.
+		/// Each star's place before any tween moves it. A star lit again slides in to it, and the
+		/// rating is measured from star 0's.
 		/// </summary>
-		Vector3 firstStarLocalPosition;
+		Vector3[] starLocalPositions;
 
         void Awake ()
         {
             // Indexes stars 0–4. An array shorter than five throws here.
             AssertNotNull(new UnityEngine.Object[] { stars[0], stars[1], stars[2], stars[3], stars[4], applyButton, returnButton, soundOnOffButton });
-            firstStarLocalPosition = stars[0].transform.localPosition;
+            starLocalPositions = Array.ConvertAll(stars, star => star.transform.localPosition);
 
             applyButton.onClick.AddListener(() =>
             {
@@ -78,10 +79,13 @@ namespace States
         /// </summary>
         void AnimateStar (Image star)
         {
-            if (Array.IndexOf(stars, star) < litStars)
+            int i = Array.IndexOf(stars, star);
+            if (i < litStars)
             {
                 return;
             }
+
+            star.transform.localPosition = starLocalPositions[i];
 
             iTween.MoveFrom(star.gameObject, iTween.Hash("x", star.transform.position.x - 20, "time", 0.8f, "islocal", false, "easetype", "easeOutElastic"));
             iTween.ColorFrom(star.gameObject, iTween.Hash("color", Color.white, "time", 0.8f));
@@ -103,7 +107,7 @@ namespace States
             {
                 // Requires a camera tagged MainCamera. Camera.main is null otherwise, and this
                 // line throws.
-                Vector3 v = Input.mousePosition - Camera.main.WorldToScreenPoint(stars[0].transform.parent.TransformPoint(firstStarLocalPosition));
+                Vector3 v = Input.mousePosition - Camera.main.WorldToScreenPoint(stars[0].transform.parent.TransformPoint(starLocalPositions[0]));
 
                 if (v.x > 0)
                 {
